@@ -7,15 +7,15 @@ public class InsideCamera : MonoBehaviour
 	
 	/// <summary>
 	/// Spawns a copy of the prefab at (0,1,0), then moves the MainCamera tag from the current main
-	/// camera onto the prefab reference, not onto the spawned copy.
+	/// camera onto the spawned copy.
 	/// </summary>
 	public virtual void Start ()
 	{
-		Instantiate(insideCam, new Vector3(0, 1, 0), Quaternion.identity);
+		Camera insideCamCopy = (Camera) Instantiate(insideCam, new Vector3(0, 1, 0), Quaternion.identity);
 		
 		Camera cam = Camera.main;
 		
-		insideCam.tag = "MainCamera";
+		insideCamCopy.tag = "MainCamera";
 		cam.tag = "";
 	}
 	
