@@ -16,7 +16,7 @@ public class InsideCamera : MonoBehaviour
 		Camera cam = Camera.main;
 		
 		insideCamCopy.tag = "MainCamera";
-		cam.tag = "";
+		cam.tag = "Untagged";
 	}
 	
 	public virtual void Update ()

@@ -143,7 +143,14 @@ namespace UnityEngine
 	public class GameObject : Object
 	{
 		public string name;
-		public string tag = "Untagged";
+		string tagName = "Untagged";
+		
+		// An empty tag is not defined, and the engine throws.
+		public string tag
+		{
+			get { return tagName; }
+			set { if (value == "") throw new Exception("Tag:  is not defined."); tagName = value; }
+		}
 		public Transform transform = new Transform();
 		public List<Component> components = new List<Component>();
 		

@@ -187,7 +187,7 @@ public class GameTests
 		GameObject old = GameObject.Find("Main Camera");
 		Assert.Equal("InsideCamera(Clone)", Camera.main.gameObject.name);
 		Assert.Equal(new Vector3(0, 1, 0), Camera.main.transform.position);
-		Assert.Equal("", old.tag);
+		Assert.Equal("Untagged", old.tag);
 		Assert.Equal("Untagged", ((InsideCamera) old.GetComponent(typeof(InsideCamera))).insideCam.tag);
 	}
 }
