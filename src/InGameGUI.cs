@@ -83,7 +83,7 @@ public class InGameGUI : MonoBehaviour
 		levelBestTime = PlayerPrefs.GetInt("levelbesttime" + (Application.loadedLevel-2), 999);
 		// Sensitivity is stored as an int and read back as a float; the slider range is 1 to 200
 		// and the default is 100.
-		steeringSensitivity = UnityScript.Lang.UnityBuiltins.parseFloat(PlayerPrefs.GetInt("steeringSensitivity", 100));
+		steeringSensitivity = PlayerPrefs.GetInt("steeringSensitivity", 100);
 		prevSteeringSensitivity = steeringSensitivity;
 		steeringPosX = PlayerPrefs.GetInt("steeringPosX", 30);
 		steeringPosY = PlayerPrefs.GetInt("steeringPosY", 30);
@@ -458,7 +458,7 @@ public class InGameGUI : MonoBehaviour
 			
 			// Displayed value is half the slider value, with 0 raised to 1, so the label reads 1
 			// to 100.
-			int steeringSensitivityInt = UnityScript.Lang.UnityBuiltins.parseInt(steeringSensitivity / 2);
+			int steeringSensitivityInt = (int) (steeringSensitivity / 2);
 			if (steeringSensitivityInt == 0)
 				steeringSensitivityInt = 1;
 			GUI.Label (new Rect(nativeWidth/2 - 125, 100, 200, 50), "Steering sensitivity(" + steeringSensitivityInt + "):");
@@ -469,7 +469,7 @@ public class InGameGUI : MonoBehaviour
 			// Saves and notifies the wheel only on change, not on every frame the panel is open.
 			if (prevSteeringSensitivity != steeringSensitivity)
 			{
-				PlayerPrefs.SetInt("steeringSensitivity", UnityScript.Lang.UnityBuiltins.parseInt(steeringSensitivity));
+				PlayerPrefs.SetInt("steeringSensitivity", (int) steeringSensitivity);
 				PlayerPrefs.Save();
 				prevSteeringSensitivity = steeringSensitivity;
 				GameObject.FindGameObjectWithTag("SteeringWheel").SendMessage("updateSteeringSensitivity", SendMessageOptions.DontRequireReceiver);
@@ -483,7 +483,7 @@ public class InGameGUI : MonoBehaviour
 				// Restores the same defaults Start uses when no prefs exist: sensitivity 100,
 				// wheel at 30,30.
 				steeringSensitivity = 100;
-				PlayerPrefs.SetInt("steeringSensitivity", UnityScript.Lang.UnityBuiltins.parseInt(steeringSensitivity));
+				PlayerPrefs.SetInt("steeringSensitivity", (int) steeringSensitivity);
 				PlayerPrefs.Save();
 				prevSteeringSensitivity = steeringSensitivity;				
 				GameObject.FindGameObjectWithTag("SteeringWheel").SendMessage("updateSteeringSensitivity", SendMessageOptions.DontRequireReceiver);
@@ -491,11 +491,11 @@ public class InGameGUI : MonoBehaviour
 				steeringPosX = 30;
 				steeringPosY = 30;
 				
-				PlayerPrefs.SetInt("steeringPosX", UnityScript.Lang.UnityBuiltins.parseInt(steeringPosX));
+				PlayerPrefs.SetInt("steeringPosX", (int) steeringPosX);
 				PlayerPrefs.Save();
 				prevSteeringPosX = (int) steeringPosX;
 				
-				PlayerPrefs.SetInt("steeringPosY", UnityScript.Lang.UnityBuiltins.parseInt(steeringPosY));
+				PlayerPrefs.SetInt("steeringPosY", (int) steeringPosY);
 				PlayerPrefs.Save();
 				prevSteeringPosY = (int) steeringPosY;
 					
