@@ -125,8 +125,8 @@ public class InGameGUI : MonoBehaviour
 	/// </summary>
 	public virtual void OnGUI ()
 	{
-		float currWidth = (float) Screen.width;
-    	float currHeight = (float) Screen.height;
+		float currWidth = Screen.width;
+    	float currHeight = Screen.height;
     	float x = currWidth / nativeWidth;
     	float y = currHeight / nativeHeight;
     	GUI.matrix = Matrix4x4.TRS (Vector3.zero, Quaternion.identity, new Vector3(x, y, 1)); 
@@ -462,8 +462,7 @@ public class InGameGUI : MonoBehaviour
 			if (steeringSensitivityInt == 0)
 				steeringSensitivityInt = 1;
 			GUI.Label (new Rect(nativeWidth/2 - 125, 100, 200, 50), "Steering sensitivity(" + steeringSensitivityInt + "):");
-			Rect sliderPos = new Rect();
-			sliderPos = new Rect(nativeWidth/2 - 125, 120, 250, 30);
+			Rect sliderPos = new Rect(nativeWidth/2 - 125, 120, 250, 30);
 			steeringSensitivity =  GUI.HorizontalSlider(sliderPos, steeringSensitivity, 1, 200);		
 			
 			// Saves and notifies the wheel only on change, not on every frame the panel is open.
