@@ -82,7 +82,8 @@ public class LevelManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The table is refilled on every call. Valid levels are 0 to 50; anything outside throws.
+	/// The table is refilled on every call. Valid levels are 0 to 50; 51 to 59 return null and
+	/// anything else throws.
 	/// </summary>
 	public static string getLevelID (int level)
 	{
